@@ -56,15 +56,31 @@ public class HudCameraScript : MonoBehaviour
         }
         startFunction();
     }
+    void Update()
+    {
+        gameCalculation();
+        for (int i = 0; i < Input.touchCount; i++)
+        {
+            touch = Input.GetTouch(i);
+            myRay = Camera.main.ScreenPointToRay(touch.position);
+            if (Physics.Raycast(myRay, out hit))
+            {
+                if (touch.phase == TouchPhase.Began)
+                    touchBegainFunctions(hit);
+                if (touch.phase == TouchPhase.Ended)
+                    touchEndFunctions(hit);
+            }
+        }
+    }
     void touchBegainFunctions(RaycastHit mhit)
     {
         if (mhit.collider.name == "race")
         {
-            
+            PlayerPrefs.SetFloat("throttle", 1);
         }
         if (mhit.collider.name == "break-reverse normal")
         {
-
+            PlayerPrefs.SetFloat("handbrake", 1);
         }
     }
     void touchEndFunctions(RaycastHit mhit)
