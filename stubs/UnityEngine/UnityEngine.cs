@@ -22,8 +22,7 @@ namespace UnityEngine
 
     public struct Ray
     {
-        public Vector3 origin, direction;
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
+        public Vector3 origin;
     }
 
     public struct RaycastHit
@@ -144,7 +143,7 @@ namespace UnityEngine
     public class Camera : Component
     {
         public static Camera main => GameObject.scene.Where(g => g.activeInHierarchy && g.tag == "MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault();
-        public Ray ScreenPointToRay(Vector3 position) => new Ray(position, new Vector3(0, 0, 1));
+        public Ray ScreenPointToRay(Vector3 position) => new Ray { origin = position };
     }
 
     public class TextMesh : Component
