@@ -17,7 +17,7 @@ public class waterscript : MonoBehaviour
     /// </summary>
     void OnTriggerEnter(Collider col)
     {
-        if (col.GetComponent<Collider>().tag == "car")
+        if (col.tag == "car")
         {
             PlayerPrefs.SetString("GameOver", "Crash");
             StartCoroutine("dead");
