@@ -66,13 +66,13 @@ public class HudCameraScript : MonoBehaviour
             if (Physics.Raycast(myRay, out hit))
             {
                 if (touch.phase == TouchPhase.Began)
-                    touchBegainFunctions(hit);
+                    touchBeganFunctions(hit);
                 if (touch.phase == TouchPhase.Ended)
                     touchEndFunctions(hit);
             }
         }
     }
-    void touchBegainFunctions(RaycastHit mhit)
+    void touchBeganFunctions(RaycastHit mhit)
     {
         if (mhit.collider.name == "race")
         {
