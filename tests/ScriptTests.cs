@@ -1,10 +1,10 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The jobs of the five scripts, played through the example's scenes and commands.</summary>
-public class JobTests
+/// <summary>The five scripts, played through the example's scenes and commands.</summary>
+public class ScriptTests
 {
-    public JobTests()
+    public ScriptTests()
     {
         PlayerPrefs.values.Clear();
         Ads.instance.bannerHidden = false;
